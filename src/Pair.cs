@@ -1,0 +1,17 @@
+/// <summary>
+/// Both values are mutable. The parameterless constructor leaves them at their type defaults.
+/// </summary>
+public class Pair<T, U> 
+{
+	public Pair()
+	{}
+	
+	public Pair(T first, U second)
+	{
+		this.First = first;
+		this.Second = second;
+    }
+	
+    public T First { get; set; }
+    public U Second { get; set; }
+}
