@@ -1,0 +1,6 @@
+public enum AlphaTweenType
+{
+	None,
+	ToZero,
+	ToOne
+}

@@ -1,0 +1,9 @@
+public enum ArcherState
+{
+	Idle,
+	Walking,
+	Hitting,
+	Falling,
+	StandingUp,
+	Dead
+}

@@ -1,0 +1,6 @@
+public enum FinishState
+{
+	Cleared,
+	TimeIsUp,
+	Destroyed
+}

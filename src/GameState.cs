@@ -1,0 +1,7 @@
+public enum GameState
+{
+	Ready,
+	Playing,
+	Paused,
+	Finished
+}

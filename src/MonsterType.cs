@@ -1,0 +1,10 @@
+public enum MonsterType
+{
+	FemaleZombie,
+	MaleZombie,
+	FatZombie,
+	Spider,
+	Archer,
+	Warrior,
+	Mage
+}

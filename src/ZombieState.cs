@@ -1,0 +1,9 @@
+public enum ZombieState
+{
+	Idle,
+	Walking,
+	Hitting,
+	Falling,
+	StandingUp,
+	Dead
+}

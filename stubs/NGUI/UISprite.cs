@@ -1,0 +1,4 @@
+// Stand-in for NGUI's UISprite: a coloured image widget.
+public class UISprite : UIWidget
+{
+}
