@@ -64,7 +64,7 @@ public static class Program
 		menu.OnGameOverNextClicked();
 		Watch(1, () => Host.activeScene == "loadingScene");
 		Watch(2, () => Host.activeScene == "gameScene");
-		Watch(1, () => MenuGlobals.IsButtonsReady() && Time.time > 0.5f);
+		Watch(0.5f);
 		Say("the next wave's intro is shown; the example ends");
 	}
 
@@ -115,9 +115,10 @@ public static class Program
 		foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
 			if (Host.activeScene == "loadingScene")
 				Changed(slider, "loading bar", slider.value.ToString("0.0"));
+		// A panel is shown when a slide ends, not where it starts.
 		foreach (MenuItemMover mover in UnityEngine.Object.FindObjectsOfType<MenuItemMover>())
-			if (mover.state != MenuItemMoveState.Moving)
-				Changed(mover, mover.name, mover.state.ToString());
+			if (mover.state == MenuItemMoveState.Moving || shown.ContainsKey(mover))
+				Changed(mover, mover.name, mover.state == MenuItemMoveState.Moving ? "" : mover.state.ToString());
 		foreach (HUDText hud in UnityEngine.Object.FindObjectsOfType<HUDText>())
 			if (hud.entries.Count > 0)
 				Changed(hud, "HUD text over " + hud.followTargetScript.target.parent.name, hud.entries[hud.entries.Count - 1].text);
@@ -127,12 +128,10 @@ public static class Program
 
 	static void Changed(object key, string what, string now)
 	{
-		bool seen = shown.TryGetValue(key, out string before);
-		if (seen && before == now)
+		if (shown.TryGetValue(key, out string before) && before == now)
 			return;
 		shown[key] = now;
-		// A panel's first state is where it starts, not a move.
-		if (!string.IsNullOrEmpty(now) && (seen || !(key is MenuItemMover)))
+		if (!string.IsNullOrEmpty(now))
 			Say(what + ": " + now);
 	}
 }
