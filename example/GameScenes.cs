@@ -193,7 +193,7 @@ public static class GameScenes
 		game.archerPrefab = Monster("Archer");
 		ArcherMover archer = game.archerPrefab.AddComponent<ArcherMover>();
 		archer.hudParent = Make("HudParent", game.archerPrefab.transform, new Vector3(0, 2, 0)).transform;
-		archer.arrowStartTrans = Make("ArrowStart", game.archerPrefab.transform, new Vector3(0, 1.5f, 0.5f)).transform;
+		archer.arrowStartTrans = Make("ArrowStart", game.archerPrefab.transform, new Vector3(0, 1, 0.5f)).transform;
 		GameObject arrow = Make("Arrow", null, Vector3.zero, null, 0.2f, true);
 		arrow.AddComponent<ArrowHandler>();
 		archer.arrowPrefab = Host.MakePrefab(arrow);
