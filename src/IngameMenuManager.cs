@@ -403,6 +403,12 @@ public class IngameMenuManager : SingleMonoBehaviour<IngameMenuManager>
 	
 	public void OnWaveStartButtonClicked()
 	{
+		// Blocked while the intro is still appearing, as the other buttons are while blocked.
+		if (!MenuGlobals.IsButtonsReady())
+		{
+			return;
+		}
+		
 		lblWaveShower.Close(0.0f, true);
 		panelMonsterTweener.MoveIn(0.0f, false, false);
 		panelInfoTweener.MoveIn(0.0f, false, false);
