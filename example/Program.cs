@@ -16,6 +16,9 @@ public static class Program
 	{
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "example.playerprefs.json");
 		File.Delete(PlayerPrefs.FilePath);
+		// A returning player: 5 gems saved from earlier play (a fresh install starts with none).
+		SaveHelper.SaveInt(SaveConstants.totalGems, 5);
+		SaveManager.SaveAllGameData();
 		UnityEngine.Random.InitState(3);
 		GameScenes.Start(GameScenes.TwoWaves());
 		Say("start scene: saved data loaded, coins " + PlayerStats.totalCoins + ", gems " + PlayerStats.totalGems);

@@ -320,6 +320,7 @@ public class ArcherMover : MonoBehaviour {
 			yield return null;
 		}
 		SingleMonoBehaviour<GameManager>.Instance.onExplosionHitEvent-=OnExplosionHit;
+		Destroy(arrow);
 		Destroy(gameObject);
 	}
 
@@ -428,7 +429,7 @@ public class ArcherMover : MonoBehaviour {
 		}
 
 
-		if(hudText.healthBarSlider!=null)
+		if(hudText!=null && hudText.healthBarSlider!=null)
 		{
 			hudText.healthBarSlider.value=health/maxHealth;
 
@@ -485,7 +486,7 @@ public class ArcherMover : MonoBehaviour {
 		}
 
 
-		if(hudText.healthBarSlider!=null)
+		if(hudText!=null && hudText.healthBarSlider!=null)
 		{
 			hudText.healthBarSlider.value=health/maxHealth;
 

@@ -26,8 +26,8 @@ public class SaveManager
 
 	public static void LoadPlayerStats()
 	{
-		PlayerStats.totalCoins = SaveHelper.LoadInt(SaveConstants.totalCoins, 999999999);
-        PlayerStats.totalGems = SaveHelper.LoadInt(SaveConstants.totalGems, 999999999);   
+		PlayerStats.totalCoins = SaveHelper.LoadInt(SaveConstants.totalCoins, 0);
+        PlayerStats.totalGems = SaveHelper.LoadInt(SaveConstants.totalGems, 0);   
 		// The defaults apply on first run and whenever an entry fails the control check.
 		PlayerStats.lifetimePlayCount = SaveHelper.LoadInt(SaveConstants.lifetimePlayCount, 0);
         PlayerStats.currentWave = SaveHelper.LoadInt(SaveConstants.currentWave, 0);

@@ -371,7 +371,7 @@ public class ZombieMover : MonoBehaviour
 	    if(hudText != null)
 	        hudText.Add(dmg, col, 1, false, false, 1);
 	        
-        if(hudText.healthBarSlider != null)
+        if(hudText != null && hudText.healthBarSlider != null)
 		{
 			// Fraction of full health, e.g. 60 of 100 gives 0.6.
 			hudText.healthBarSlider.value = health/maxHealth;
@@ -422,7 +422,7 @@ public class ZombieMover : MonoBehaviour
 	    if(hudText != null)
 	        hudText.Add(dmg, Color.magenta, 1, false, false, 1);
 	        
-        if(hudText.healthBarSlider != null)
+        if(hudText != null && hudText.healthBarSlider != null)
 		{
 			hudText.healthBarSlider.value = health/maxHealth;
 		

@@ -71,6 +71,7 @@ public class CoreTests
 	{
 		Prefs();
 		GameScenes.Start(GameScenes.TwoWaves());
+		Assert.Equal((0, 0), (PlayerStats.totalCoins, PlayerStats.totalGems)); // a fresh install
 		string key = SaveConstants.totalCoins;
 		SaveHelper.SaveInt(SaveConstants.totalGems, 5);
 		if (edited)
@@ -80,7 +81,7 @@ public class CoreTests
 		SaveManager.SaveAllGameData();
 
 		GameScenes.Start(GameScenes.TwoWaves());
-		Assert.Equal(999999999, PlayerStats.totalCoins);
+		Assert.Equal(0, PlayerStats.totalCoins);
 		Assert.Equal(5, PlayerStats.totalGems);
 	}
 

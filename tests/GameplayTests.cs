@@ -22,6 +22,7 @@ public class GameplayTests
 		GameScenes.Run(2, () => Host.activeScene == "gameScene");
 		GameScenes.Step();
 		MenuGlobals.UnblockButtons();
+		PlayerStats.totalGems = 10; // a fresh install starts with none; the wave tools cost gems
 	}
 
 	static Wave W(int male = 0, int archers = 0, int fat = 0, int fatLevel = 1) =>
