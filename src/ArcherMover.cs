@@ -108,7 +108,7 @@ public class ArcherMover : MonoBehaviour {
 
 
 		// One arrow per archer, created once and reused, so only one can be in flight.
-		arrow=(GameObject)Instantiate(arrowPrefab);
+		arrow=Instantiate(arrowPrefab);
 		arrowTrans=arrow.transform;
 
 		arrow.GetComponent<ArrowHandler>().archerMover=this;
@@ -425,7 +425,7 @@ public class ArcherMover : MonoBehaviour {
 
 		if(hudText!=null)
 		{
-			hudText.Add((object)intDmg,dmgColor,1f);
+			hudText.Add(intDmg,dmgColor,1f);
 		}
 
 
@@ -482,7 +482,7 @@ public class ArcherMover : MonoBehaviour {
 
 		if(hudText!=null)
 		{
-			hudText.Add((object)intDmg,Color.magenta,1f);
+			hudText.Add(intDmg,Color.magenta,1f);
 		}
 
 
@@ -510,7 +510,7 @@ public class ArcherMover : MonoBehaviour {
 		{
 			PlayerStats.totalGems++;
 
-			hudText.Add((object)1,Color.green,1f,false,true);
+			hudText.Add(1,Color.green,1f,false,true);
 		}
 		else
 		{
@@ -518,7 +518,7 @@ public class ArcherMover : MonoBehaviour {
 			// With double coins, 20 becomes 40.
 			PlayerStats.totalCoins+=PlayerStats.hasPermanentDoubleCoins? 2*rewardCoins: rewardCoins;
 
-			hudText.Add((object)(PlayerStats.hasPermanentDoubleCoins? 2*rewardCoins: rewardCoins),Color.yellow,1f,true);
+			hudText.Add(PlayerStats.hasPermanentDoubleCoins? 2*rewardCoins: rewardCoins,Color.yellow,1f,true);
 		}
 	}
 
