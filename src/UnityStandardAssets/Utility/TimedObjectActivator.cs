@@ -40,26 +40,24 @@ namespace UnityStandardAssets.Utility
         {
             // The entries array must be assigned; a null array throws here and nothing is
             // scheduled.
-            Entry[] array = this.entries.entries;
-            for (int i = 0; i < array.Length; i++)
+            foreach (Entry entry in entries.entries)
             {
-                Entry entry = array[i];
                 // Call has no case, so Call entries do nothing.
                 switch (entry.action)
                 {
-                    case TimedObjectActivator.Action.Activate:
-                        base.StartCoroutine(this.Activate(entry));
+                    case Action.Activate:
+                        StartCoroutine(Activate(entry));
                         break;
-                    case TimedObjectActivator.Action.Deactivate:
-                        base.StartCoroutine(this.Deactivate(entry));
+                    case Action.Deactivate:
+                        StartCoroutine(Deactivate(entry));
                         break;
-                    case TimedObjectActivator.Action.Destroy:
+                    case Action.Destroy:
                         // This uses Unity's delayed Destroy instead of a coroutine, so it still
                         // happens if this component's object is disabled or destroyed first.
-                        UnityEngine.Object.Destroy(entry.target, entry.delay);
+                        Destroy(entry.target, entry.delay);
                         break;
-                    case TimedObjectActivator.Action.ReloadLevel:
-                        base.StartCoroutine(this.ReloadLevel(entry));
+                    case Action.ReloadLevel:
+                        StartCoroutine(ReloadLevel(entry));
                         break;
                 }
             }

@@ -13,7 +13,7 @@ namespace UnityStandardAssets.Utility
         private void Awake()
         {
             // The timeout counts from Awake, when the object is created.
-            base.Invoke("DestroyNow", m_TimeOut);
+            Invoke("DestroyNow", m_TimeOut);
         }
 
         private void DestroyNow()
