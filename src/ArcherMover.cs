@@ -542,8 +542,7 @@ public class ArcherMover : MonoBehaviour {
 			arrowTrans.position=arrowStartTrans.position;
 
 
-			Vector3 tmpPos=arrowTrans.position+dir;
-			arrowTrans.LookAt(tmpPos);
+			arrowTrans.LookAt(arrowTrans.position+dir);
 
 			arrow.SetActive(true);
 

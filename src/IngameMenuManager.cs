@@ -428,7 +428,7 @@ public class IngameMenuManager : SingleMonoBehaviour<IngameMenuManager>
 		
 		// Escape goes to the topmost layer first: message, pause, wave intro, continue, game over,
 		// and only then opens pause during play.
-		if (Input.GetKeyDown((KeyCode.Escape)))
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			if (MenuMessageManager.Instance.IsActive())
 			{
@@ -597,7 +597,7 @@ public class IngameMenuManager : SingleMonoBehaviour<IngameMenuManager>
 			// Paid continue is offered when the player has 2 gems, or when the store request
 			// succeeded so gems can be bought from the popup.
 			bool isYesButtonAvailable = (PlayerStats.totalGems >= 2) || (TPIAPManager.requestState == IAPRequestState.RequestSuccess);
-			bool isFreeButtonAvailable = (TPVideoManager.IsAdAvailable(shouldShowContinuePanel) == true);
+			bool isFreeButtonAvailable = TPVideoManager.IsAdAvailable(shouldShowContinuePanel);
 		
 			// When neither a paid nor a video continue is possible, the game-over screen is shown
 			// directly.

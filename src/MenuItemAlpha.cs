@@ -17,7 +17,7 @@ public class MenuItemAlpha : MonoBehaviour
             tween.delay                     = 0;
 			// Below timeScale 0.9 the tween runs on real time, so fades still play while the game
 			// is paused or slowed.
-			tween.ignoreTimeScale			= (Time.timeScale > 0.9f) ? false : true;
+			tween.ignoreTimeScale			= Time.timeScale <= 0.9f;
             
             tween.onFinished.Clear();
             tween.onFinished.Add(new EventDelegate(OnTweenCompleted));
@@ -36,7 +36,7 @@ public class MenuItemAlpha : MonoBehaviour
         TweenAlpha tween                = TweenAlpha.Begin(gameObject, MenuGlobals.animationDuration, 1);
         tween.method                    = UITweener.Method.EaseInOut;
         tween.delay                     = delay;
-		tween.ignoreTimeScale			= (Time.timeScale > 0.9f) ? false : true;
+		tween.ignoreTimeScale			= Time.timeScale <= 0.9f;
         
         // Begin reuses the object's existing TweenAlpha, so this drops an OnTweenCompleted left by
         // Hide. A Show that interrupts a Hide therefore does not end by deactivating.
@@ -51,7 +51,7 @@ public class MenuItemAlpha : MonoBehaviour
         TweenAlpha tween                = TweenAlpha.Begin(gameObject, 0.01f, 1);
         tween.method                    = UITweener.Method.Linear;
         tween.delay                     = 0;
-		tween.ignoreTimeScale			= (Time.timeScale > 0.9f) ? false : true;
+		tween.ignoreTimeScale			= Time.timeScale <= 0.9f;
         
         tween.onFinished.Clear();
     }
@@ -62,7 +62,7 @@ public class MenuItemAlpha : MonoBehaviour
         TweenAlpha tween                = TweenAlpha.Begin(gameObject, MenuGlobals.animationDuration, 0);
         tween.method                    = UITweener.Method.EaseInOut;
         tween.delay                     = delay;
-		tween.ignoreTimeScale			= (Time.timeScale > 0.9f) ? false : true;
+		tween.ignoreTimeScale			= Time.timeScale <= 0.9f;
 		
         tween.onFinished.Clear();
         tween.onFinished.Add(new EventDelegate(OnTweenCompleted));
