@@ -18,7 +18,7 @@ public class MenuItemMover : MonoBehaviour
     public bool             isInside             	= true;
     
     private Transform       trans;
-    private bool            isInitialied;
+    private bool            isInitialized;
     private Vector3         startPosition           = Vector3.zero;
     private Vector3         moveUpVec               = new Vector3(0, 200, 0);
     private Vector3         moveRightVec            = new Vector3(500, 0, 0);
@@ -43,7 +43,7 @@ public class MenuItemMover : MonoBehaviour
     {
         // The inside position is read on the first Update, not in Start, and is whatever the
         // item's position is at that moment.
-        if(isInitialied == false)
+        if(isInitialized == false)
         {
             startPosition   = trans.localPosition;
 
@@ -69,7 +69,7 @@ public class MenuItemMover : MonoBehaviour
                 state = MenuItemMoveState.Outside;
             }
             
-            isInitialied    = true;
+            isInitialized   = true;
         }
 
         if(isInside)

@@ -17,7 +17,7 @@ public class MenuItemMoverOptimized : MonoBehaviour
     [HideInInspector]
     public bool             isInside             	= true;
     
-    private bool            isInitialied;
+    private bool            isInitialized;
     private Vector3         startPosition           = Vector3.zero;
     private Vector3         moveUpVec               = new Vector3(0, 200, 0);
     private Vector3         moveRightVec            = new Vector3(500, 0, 0);
@@ -45,7 +45,7 @@ public class MenuItemMoverOptimized : MonoBehaviour
 
     void Update()
     {
-        if(isInitialied == false)
+        if(isInitialized == false)
         {
             // The inside position is read on the first Update rather than in Start.
             startPosition   = trans.localPosition;
@@ -74,7 +74,7 @@ public class MenuItemMoverOptimized : MonoBehaviour
                 targetObj.SetActive(false);
             }
             
-            isInitialied    = true;
+            isInitialized   = true;
         }
 
         if(isInside)

@@ -30,10 +30,10 @@ public class SaveHelper
         string encryptedKey = StringEncryptor.EncryptStr(key);
         string encryptedControlKey = StringEncryptor.EncryptStrControl(key);
 
-        bool keysMatch = PlayerPrefs.HasKey(encryptedKey);
-        bool controlsMatch = PlayerPrefs.HasKey(encryptedControlKey);
+        bool hasEncryptedKey = PlayerPrefs.HasKey(encryptedKey);
+        bool hasControlKey = PlayerPrefs.HasKey(encryptedControlKey);
         
-        if(keysMatch && controlsMatch)
+        if(hasEncryptedKey && hasControlKey)
         {
             // The two stored values are compared after decryption. This only works if both decrypt
             // functions give back the same plain text.

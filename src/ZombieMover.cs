@@ -391,10 +391,10 @@ public class ZombieMover : MonoBehaviour
 	    
 		// Only the zombie's height is zeroed; pos is used as passed, so its y still adds to the
 		// distance.
-		Vector3 zetaPos = zombieTrans.position;
-		zetaPos.y		= 0;
+		Vector3 zombiePos = zombieTrans.position;
+		zombiePos.y		= 0;
 		
-		float distance  = Vector3.Distance(pos, zetaPos);
+		float distance  = Vector3.Distance(pos, zombiePos);
 	    
 	    if(distance > radius)
 	        return; // not close enough
